@@ -23,12 +23,12 @@ namespace Dorvitec.Commons
 
         public static Guid ConvertToGuid(object obj)
         {
-            string s=string.Empty;
+            string s=Guid.Empty.ToString();
 
             if (obj==DBNull.Value || obj==null) return Guid.Empty;
 
-            // An empty string is passed on to the Guid constructor unchanged, so empty text throws
-            // rather than returning Guid.Empty.
+            // Empty text leaves s at the text of Guid.Empty, so it gives Guid.Empty like DBNull and
+            // null.
             if (!string.IsNullOrEmpty(obj.ToString())) s = obj.ToString();
             return new Guid(s);
         }
