@@ -46,7 +46,8 @@ namespace Dorvitec.Commons
         /// <returns>32位整数</returns>
         public static int ConvertToInt(object obj)
         {
-            // Passing -1 as start skips the substring step, so the whole text is parsed.
+            // Passing -1 as start and count cuts from position zero to the end, so the whole text is
+            // parsed.
             return ConvertToInt(obj, -1, -1);
         }
 
@@ -63,8 +64,9 @@ namespace Dorvitec.Commons
             if ((obj == DBNull.Value) || obj == null) return 0;
 
             string source = obj.ToString();
-            // A start beyond the text length or below zero skips the cut and parses the whole
-            // string; a count running past the end makes Substring throw.
+            // A start below zero cuts from position zero; one beyond the text length skips the cut
+            // and parses the whole string; a count running past the end makes Substring throw.
+            if (start < 0) start = 0;
             if (source.Length >= start && start >= 0)
             {
                 if (count <= -1) source = source.Substring(start);
@@ -138,7 +140,9 @@ namespace Dorvitec.Commons
             if ((obj == DBNull.Value) || obj == null) return 0;
 
             string source = obj.ToString();
-            // Same range rules as ConvertToInt: an out-of-range start parses the whole text.
+            // Same range rules as ConvertToInt: a start below zero cuts from position zero, one
+            // beyond the text length parses the whole text.
+            if (start < 0) start = 0;
             if (source.Length >= start && start >= 0)
             {
                 if (count <= -1) source = source.Substring(start);
