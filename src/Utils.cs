@@ -62,10 +62,10 @@ namespace Dorvitec.Commons
             string strDiskID = GetDiskID();
             string strDiskNumber = "";
             // The GetDiskID result is not used in what this method returns.
-            ManagementClass cimbobj = new ManagementClass("Win32_DiskDrive");
+            ManagementClass diskDriveClass = new ManagementClass("Win32_DiskDrive");
 
-            ManagementObjectCollection dirves = cimbobj.GetInstances();
-            foreach (ManagementObject drive in dirves)
+            ManagementObjectCollection drives = diskDriveClass.GetInstances();
+            foreach (ManagementObject drive in drives)
             {
                 // Each drive overwrites the previous value, so the PNPDeviceID of the last
                 // enumerated drive is returned, and an empty string if no drive is found.
