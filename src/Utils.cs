@@ -36,11 +36,11 @@ namespace Dorvitec.Commons
             // Only a return of 1 is treated as failure; every other value is read as success.
             if (DiskID32(ref DiskModel[0], ref DiskID[0]) != 1)
             {
-                for (int i = 0; i < 31; i++)
+                for (int i = 0; i < DiskID.Length; i++)
                 {
                     // Zero bytes are dropped wherever they appear, not only at the end, before the
                     // result is trimmed.
-                    if (System.Convert.ToChar(DiskID[i]) != System.Convert.ToChar(0))
+                    if (DiskID[i] != 0)
                     {
                         strDiskID = strDiskID + System.Convert.ToChar(DiskID[i]);
                     }
