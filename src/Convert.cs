@@ -17,7 +17,7 @@ namespace Dorvitec.Commons
             bool result=false;
             // bool.TryParse only accepts "true" or "false" in any case, so "0", "yes" or
             // unparseable text all yield false; leading and trailing spaces are tolerated.
-            bool b =bool.TryParse(obj.ToString(), out result);
+            bool.TryParse(obj.ToString(), out result);
             return result;
         }
 
